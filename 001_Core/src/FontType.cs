@@ -1,0 +1,18 @@
+namespace _Core
+{
+    /// <summary>
+    /// Fonts available for drawing text.
+    /// </summary>
+    public enum FontType
+    {
+        Small,
+        Medium,
+        Large,
+        HalloweenScreamSmall,
+        HalloweenScreamLarge,
+        PirateAdventureSmall,
+        PirateAdventureLarge,
+        Horror,
+        Debug
+    };
+}

@@ -1,0 +1,15 @@
+namespace _Core
+{
+    /// <summary>
+    /// State keys passed to the finite state machine component.
+    /// </summary>
+    public enum FsmEvent
+    {
+        EnemyIdle = 0,
+        EnemyMoveToAttackTarget,
+        EnemyAttackMelee,
+        EnemyAttackRanged,
+        EnemyProjectile,
+        AllyBehaviour,
+    };
+}
