@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Xna.Framework;
+using _Core;
+using _Game;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GameTests
+{
+    /// <summary>
+    /// The game as Program.Main builds it, run one frame to initialise and load, then stepped by
+    /// hand. Saves go to a folder of the test's own.
+    /// </summary>
+    public class TestGame : HalloweenScreamGame
+    {
+        public TimeSpan total = TimeSpan.Zero;
+
+        public static TestGame Start()
+        {
+            string saves = Path.Combine(Path.GetTempPath(), "GameTests_" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
+            TestGame game = new TestGame();
+            game.RunOneFrame();
+            return game;
+        }
+
+        public List<GameScreen> Screens
+        {
+            get { return screens; }
+        }
+
+        public GameScreen Active
+        {
+            get { return ActiveScreen(); }
+        }
+
+        /// <summary>
+        /// Runs the game's own Update for the given milliseconds, in 16 ms frames.
+        /// </summary>
+        public void Step(int milliseconds)
+        {
+            for (int elapsed = 0; elapsed < milliseconds; elapsed += 16)
+            {
+                TimeSpan frame = TimeSpan.FromMilliseconds(16);
+                total += frame;
+                Update(new GameTime(total, frame));
+            }
+        }
+    }
+}
