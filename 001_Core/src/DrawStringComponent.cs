@@ -45,7 +45,7 @@ public class DrawStringComponent : Component, iDrawableSpriteBatch
 
     /// <summary>
     /// The origin comes from the measured text size, so it must be worked out again whenever the
-    /// text or font changes. Any style other than TopLeft or Centre anchors at the bottom-right.
+    /// text or font changes. Any style other than Left or Centre anchors at the bottom-right.
     /// </summary>
     public void SetJustification(StringJustified _justified)
     {
@@ -53,7 +53,7 @@ public class DrawStringComponent : Component, iDrawableSpriteBatch
 
         Vector2 val = font.MeasureString(str);
 
-        if (StringJustified.TopLeft == justified )
+        if (StringJustified.Left == justified )
         {
             origin = Vector2.Zero;
         }

@@ -360,6 +360,7 @@ namespace _Core
 
             entity.Flags.Set(EntityFlag.IsMapInhabitant, IsMapInhabitant);
             entity.Add(new EventOnButtonPressComponent(entity, button, Event.OnSelected));
+            entity.Add(new EventOnKeyPressComponent(entity, key, Event.OnSelected));
             entity.AddEvent(Event.OnSelected, eventHandler);
 
             return entity;
@@ -371,6 +372,7 @@ namespace _Core
 
             entity.Flags.Set(EntityFlag.IsMapInhabitant, IsMapInhabitant);
             entity.Add(new EventOnButtonPressComponent(entity, button, Event.OnSelected));
+            entity.Add(new EventOnKeyPressComponent(entity, key, Event.OnSelected));
             entity.AddEvent(Event.OnSelected, eventHandler);
             // The label is drawn 3 units above the origin.
             entity.Add(new DrawStringComponent(entity, font, text, color, StringJustified.Left, Temp.Vector2(0, -3)));

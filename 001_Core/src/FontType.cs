@@ -13,6 +13,10 @@ namespace _Core
         PirateAdventureSmall,
         PirateAdventureLarge,
         Horror,
-        Debug
+        Debug,
+        Default,
+        Tahoma,
+        McaMedium,
+        McaLarge
     };
 }

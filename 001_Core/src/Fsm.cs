@@ -4,33 +4,6 @@ using Microsoft.Xna.Framework;
 
 namespace _Core
 {
-    // we could add more events later like bool OnAlertGuardInventoryState, OnRightClick, OnOpenDoor etc, would be bad form.
-    public enum FsmEvent
-    {
-        EnemyIdle,
-        EnemyChasePlayer,
-        EnemyMoveToAttackTarget,
-        EnemyAttackMelee,
-        EnemyAttackRanged,
-        PlayerIdle,
-        PlayerWalk,
-        PlayerWalkFast,
-        PlayerSneak,
-        PlayerDig,
-        PlayerPunch,
-        PlayerEquipWeapon,
-        PlayerThrowWeapon,
-        PlayerThrowWeaponCharge,
-        PlayerInteract,
-        PlayerOpenWorldDoor,
-        PlayerHide,
-        PlayerThrowProjectileCharge,
-        PlayerThrowProjectile,
-        DoorClosed,
-        DoorOpen,
-
-    } ;
-
     // we know the current state we are in and we also have a table of transitions for the state we are in (transitions are things we can do in the given state)
 
     

@@ -116,7 +116,9 @@ namespace _Core
             textureManager = new TextureManager(Content);
             // Initializes the graphics device and sets its properties
             graphics = new GraphicsDeviceManager(this);
-            graphics.PreferMultiSampling = true;
+            // MonoGame asks a new device for 32 samples when multisampling is preferred, which
+            // displays offering fewer (Xvfb offers 4) refuse, so the window is never created.
+            graphics.PreferMultiSampling = false;
 
             resolution = new Resolution(ref graphics, _Core.Resolution.Width, _Core.Resolution.Height, true, Color.Black);
             bloomManager = new BloomManager(this);
@@ -148,6 +150,9 @@ namespace _Core
 
         protected override void Initialize()
         {
+            // MonoGame creates the device in the Resolution's ApplyChanges without sizing the
+            // window; a reset hands the back buffer's size and full screen on to the window.
+            GraphicsDevice.Reset();
             base.Initialize();
             // Set after base.Initialize, so screens removed before this point skip UnloadContent.
             isInitialized = true;

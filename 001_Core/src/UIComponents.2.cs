@@ -20,5 +20,10 @@ namespace _Core
         Highlighted,
         Selected,
         Disabled,
+        Black,
+        DarkGray,
+        Gray,
+        White,
+        LightGray,
     };
 }

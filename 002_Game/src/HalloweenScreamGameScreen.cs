@@ -1,10 +1,20 @@
 using _Core;
-using _Core.models;
 
 namespace _Game
 {
     internal partial class HalloweenScreamGameScreen : GameScreen
     {
+        /// <summary>
+        /// Room handler for the catacomb passage where a new game starts. Going east leads to the
+        /// dead end at Catacomb67.
+        /// </summary>
+        public void Catacomb57(object sender, System.EventArgs args)
+        {
+            UpdateBackground(catacombsTexture);
+            AddText("You're in a narrow passage deep in the catacombs. Skulls line the walls on either side, stacked in neat rows, their empty eyes following you in the flickering light. The passage carries on to the east.");
+            AddChoice("Go east", Microsoft.Xna.Framework.Input.Buttons.B, new System.EventHandler(Catacomb67));
+        }
+
         /// <summary>
         /// Room handler for the catacomb dead end. The pickup choice is offered only until the
         /// found_lockpick action is recorded, so the lockpick can be taken at most once per

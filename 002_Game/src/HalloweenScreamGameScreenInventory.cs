@@ -42,7 +42,7 @@ namespace _Game
             text = EntityFactory.CreateUIButton("Inventory", ss, UIHelper.ButtonToTextureName(button), new Vector2(Resolution.SafeAreaXOffset, Resolution.SafeAreaYOffset + 30),
                 "       Back", button, key, BackToGame, true, Color.White, FontType.McaMedium, Temp.Vector2(0, -3));
 
-            text.UiState = UiState.Active;
+            text.UiState = UiState.Highlighted;
             text.FadeIn(100);
             entityManager.Add(text);
         }
@@ -278,7 +278,7 @@ namespace _Game
 
         public override ScreenType Type()
         {
-            return ScreenType.InGameMenu;
+            return ScreenType.Inventory;
         }
 
         public override bool IsPopup()

@@ -51,7 +51,7 @@ namespace _Game
 
         void InitMenu()
         {
-            menu = new UIMenu(true, StringJustified.Center, Temp.Vector2((Resolution.WidthHalf + widthOffset) - 20, Resolution.SafeAreaYOffset + 250));
+            menu = new UIMenu(true, StringJustified.Centre, Temp.Vector2((Resolution.WidthHalf + widthOffset) - 20, Resolution.SafeAreaYOffset + 250));
 
             Texture2D texture = GameBase.ptr.TextureManager.Get("textures/ui/menu_bar");
 
@@ -117,7 +117,7 @@ namespace _Game
             e = EntityFactory.CreateUIButton("ui_back", spriteSheet, UIHelper.ButtonToTextureName(Buttons.A),
                 Temp.Vector2(800, Resolution.Height - Resolution.SafeAreaYOffset - 100), "       Ok",
                 Buttons.A, Keys.A, OnBack, false, color, font);
-            e.UiState = UiState.SelectedOnly;
+            e.UiState = UiState.Highlighted;
             entityManagerCredits.Add(e);
         }
 

@@ -43,7 +43,7 @@ namespace _Game
             // to RightShoulder and the M key.
             Entity e = EntityFactory.CreateUIButton("Map", spriteSheet, UIHelper.ButtonToTextureName(button), buttonPosition, "       Back"
                 , button, key, BackToGame, true, Color.White, FontType.Tahoma, Temp.Vector2(0, -3));
-            e.UiState = UiState.SelectedOnly;
+            e.UiState = UiState.Highlighted;
             e.FadeIn(100);
             entityManager.Add(e);
             

@@ -157,7 +157,7 @@ namespace _Game
 
         public override ScreenType Type()
         {
-            return ScreenType.GameMenu;
+            return ScreenType.Options;
         }
 
         public override bool IsPopup()

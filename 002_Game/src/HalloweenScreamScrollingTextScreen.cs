@@ -101,7 +101,7 @@ namespace _Game
                     Entity e = EntityFactory.CreateUIButton("start", spriteSheet, UIHelper.ButtonToTextureName(Microsoft.Xna.Framework.Input.Buttons.A),
                         Temp.Vector2((Resolution.WidthHalf + 300), Resolution.Height - Resolution.SafeAreaYOffset - 70), "       Continue",
                         Microsoft.Xna.Framework.Input.Buttons.A, Microsoft.Xna.Framework.Input.Keys.A, OnStartGame, false, Color.White, FontType.Tahoma);
-                    e.UiState = UiState.SelectedOnly;
+                    e.UiState = UiState.Highlighted;
                     e.FadeIn(250);
                     entityManager.Add(e);
                 }
@@ -145,7 +145,7 @@ namespace _Game
 
         public override ScreenType Type()
         {
-            return ScreenType.EmptyCenteredScreen;
+            return ScreenType.McaIntro;
         }
     }
 }

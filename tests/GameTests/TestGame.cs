@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using _Core;
 using _Game;
 using Xunit;
@@ -25,6 +27,17 @@ namespace GameTests
             TestGame game = new TestGame();
             game.RunOneFrame();
             return game;
+        }
+
+        /// <summary>
+        /// MonoGame closes OpenAL when a game is disposed but keeps its audio marked as started,
+        /// so the next game in this process would have no sound; marking it unstarted lets the
+        /// next game open OpenAL again.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         }
 
         public List<GameScreen> Screens
