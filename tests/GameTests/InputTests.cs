@@ -7,24 +7,14 @@ namespace GameTests
 {
     public class InputTests
     {
-        /// <summary>
-        /// Presses a key on the keyboard fields alone and hands the input to the active screen.
-        /// </summary>
-        static void Press(TestGame game, Keys key)
-        {
-            game.InputState.LastKeyboardState = new KeyboardState();
-            game.InputState.CurrentKeyboardState = new KeyboardState(key);
-            game.Active.HandleInput(game.InputState);
-        }
-
         [Fact]
         public void KeysStandForStartAndA()
         {
             using TestGame game = TestGame.Start();
             game.Step(3500);
 
-            Press(game, Keys.Enter);
-            Press(game, Keys.A);
+            game.Press(Keys.Enter);
+            game.Press(Keys.A);
 
             Assert.IsType<HalloweenScreamScrollingTextScreen>(game.Active);
         }
@@ -36,14 +26,14 @@ namespace GameTests
         {
             using TestGame game = TestGame.Start();
             game.Step(3500);
-            Press(game, Keys.Enter);
+            game.Press(Keys.Enter);
 
             // New game, Purchase (disabled), Credits, Exit: three moves come round to New game
             // only when Purchase is stepped over.
-            Press(game, key);
-            Press(game, key);
-            Press(game, key);
-            Press(game, Keys.Enter);
+            game.Press(key);
+            game.Press(key);
+            game.Press(key);
+            game.Press(Keys.Enter);
 
             Assert.IsType<HalloweenScreamScrollingTextScreen>(game.Active);
         }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Input;
 using _Core;
 using _Game;
 using Xunit;
@@ -48,6 +49,41 @@ namespace GameTests
         public GameScreen Active
         {
             get { return ActiveScreen(); }
+        }
+
+        /// <summary>
+        /// The key goes down for one frame in the state the game's InputState reads, the active
+        /// screen handles it, and the game runs a frame.
+        /// </summary>
+        public void Press(Keys key)
+        {
+            InputState.LastKeyboardState = new KeyboardState();
+            InputState.CurrentKeyboardState = new KeyboardState(key);
+            Active.HandleInput(InputState);
+            Step(16);
+        }
+
+        /// <summary>
+        /// The texts every entity of the screen's entity managers draws.
+        /// </summary>
+        public static List<string> Texts(GameScreen screen)
+        {
+            List<string> texts = new List<string>();
+            FieldInfo str = typeof(DrawStringComponent).GetField("str", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (FieldInfo field in screen.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            {
+                if (field.GetValue(screen) is EntityManager entityManager)
+                {
+                    foreach (Entity entity in entityManager)
+                    {
+                        if (entity.ContainsKey(ComponentCommonNames.drawString))
+                        {
+                            texts.Add((string)str.GetValue(entity.Get(ComponentCommonNames.drawString)));
+                        }
+                    }
+                }
+            }
+            return texts;
         }
 
         /// <summary>
