@@ -19,11 +19,7 @@ namespace GameTests
         /// </summary>
         static HalloweenScreamGameScreen NewGame(TestGame game)
         {
-            for (int i = 0; i < 100 && !(game.Active is HalloweenScreamMainMenuScreen); i++)
-            {
-                game.Step(100);
-            }
-            game.Press(Keys.Enter);
+            game.OpenMenu();
             game.Press(Keys.Enter);
             for (int page = 0; page < 3; page++)
             {

@@ -25,8 +25,7 @@ namespace GameTests
         public void UpAndDownSkipTheDisabledPurchase(Keys key)
         {
             using TestGame game = TestGame.Start();
-            game.Step(3500);
-            game.Press(Keys.Enter);
+            game.OpenMenu();
 
             // New game, Purchase (disabled), Credits, Exit: three moves come round to New game
             // only when Purchase is stepped over.

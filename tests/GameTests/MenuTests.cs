@@ -15,8 +15,7 @@ namespace GameTests
         public void CreditsStepTwoPagesThenTheMenuReturns()
         {
             using TestGame game = TestGame.Start();
-            game.Step(3500);
-            game.Press(Keys.Enter);
+            game.OpenMenu();
             game.Press(Keys.Down); // past the greyed Purchase to Credits
             game.Press(Keys.Enter);
             Assert.Contains(TestGame.Texts(game.Active), text => text.StartsWith("(c) MelveDor 2012"));
@@ -37,8 +36,7 @@ namespace GameTests
         public void ExitEndsTheProgram()
         {
             using TestGame game = TestGame.Start();
-            game.Step(3500);
-            game.Press(Keys.Enter);
+            game.OpenMenu();
             game.Press(Keys.Up); // from New game round to Exit
             game.Press(Keys.Enter);
 

@@ -52,6 +52,15 @@ namespace GameTests
         }
 
         /// <summary>
+        /// Waits out the company logo and takes the main menu's Start prompt with Enter.
+        /// </summary>
+        public void OpenMenu()
+        {
+            Step(3500);
+            Press(Keys.Enter);
+        }
+
+        /// <summary>
         /// The key goes down for one frame in the state the game's InputState reads, the active
         /// screen handles it, and the game runs a frame.
         /// </summary>
