@@ -150,9 +150,6 @@ namespace _Core
 
         protected override void Initialize()
         {
-            // MonoGame creates the device in the Resolution's ApplyChanges without sizing the
-            // window; a reset hands the back buffer's size and full screen on to the window.
-            GraphicsDevice.Reset();
             base.Initialize();
             // Set after base.Initialize, so screens removed before this point skip UnloadContent.
             isInitialized = true;
