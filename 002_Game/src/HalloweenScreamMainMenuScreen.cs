@@ -335,8 +335,8 @@ namespace _Game
             // the sprite texture drawn below.
             GameBase.ptr.GraphicsDevice.Textures[1] = waterfallTexture;
 
-            // A new SpriteBatch is created on every frame this is drawn.
-            SpriteBatch sb = new SpriteBatch(GameBase.ptr.GraphicsDevice);
+            // A new SpriteBatch is created on every frame this is drawn, and disposed after it.
+            using SpriteBatch sb = new SpriteBatch(GameBase.ptr.GraphicsDevice);
 
             sb.Begin(SpriteSortMode.Deferred, null, null, null, null, refractionEffect);
             // A 32-pixel border is trimmed from each side, so the displaced samples have edge
