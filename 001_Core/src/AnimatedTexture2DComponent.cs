@@ -80,10 +80,11 @@ namespace _Core
         {
             if (!StaticAnim())
             {
-                frameTimeInMs -= gameTime.ElapsedGameTime.Milliseconds;
+                frameTimeInMs -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                 if (frameTimeInMs <= 0)
                 {
                     var newFrameIndex = frameIndex + Direction;
+                    var recordBeforeStep = animRecord;
                     // Stepping past either end triggers the OnFinish rule. Example: with 4 frames,
                     // Loop wraps index 4 to 0 and -1 to 3.
                     if (newFrameIndex < 0 || newFrameIndex == animRecord.AnimFrames.Count)
@@ -104,7 +105,7 @@ namespace _Core
                     // Adds to the leftover time rather than replacing it, so a long frame step
                     // carries its overshoot into the next frame. This is skipped after
                     // ChangeToIdle, because SetAnimation has already set up the new record.
-                    if ((Direction != 0) && (AnimOnFinish.ChangeToIdle != animRecord.OnFinish))
+                    if ((Direction != 0) && (recordBeforeStep == animRecord))
                     {
                         frameTimeInMs += animRecord.AnimFrames[frameIndex].Time;
                         sourceRectangle = spriteSheet.SourceRectangle(animRecord.AnimFrames[frameIndex].Name);

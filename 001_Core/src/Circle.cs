@@ -22,16 +22,13 @@ namespace _Core
             Vector2 directionFromCenter = Position - closestPointInsideRectangle;
             float distanceSquared = directionFromCenter.LengthSquared();
 
-            // A center inside the rectangle or on its edge gives a distance of 0 and so returns
-            // false. Only a center outside within radius counts.
-            return ((distanceSquared > 0) && (distanceSquared < (radius * radius)));
+            // A center inside the rectangle or on its edge gives a distance of 0, which counts.
+            return (distanceSquared < (radius * radius));
         }
 
         public bool Intersects(Circle circle)
         {
-            // Only this circle's radius is used, so the test is true when the other center lies
-            // inside this circle.
-            return Vector2.Distance(Position, circle.Position) < radius;
+            return Vector2.Distance(Position, circle.Position) < radius + circle.radius;
         }
 
         public static Circle Zero()

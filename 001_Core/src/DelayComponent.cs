@@ -25,7 +25,7 @@ namespace _Core
 
         public void Update(GameTime gameTime)
         {
-            DelayInMs -= gameTime.ElapsedGameTime.Milliseconds;
+            DelayInMs -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             if (DelayInMs <= 0)
             {

@@ -27,9 +27,7 @@ namespace _Core
 
         public void Update(GameTime gameTime)
         {
-            // Only the milliseconds part of the elapsed time is subtracted, so frames of a second
-            // or longer are undercounted.
-            delayInMs -= gameTime.ElapsedGameTime.Milliseconds;
+            delayInMs -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // A zero or negative delay fires on the first update.
             if (delayInMs <= 0)

@@ -52,7 +52,7 @@ namespace _Core
         ~Entity()
         {
             // Runs on the finalizer thread at an undetermined time after the entity becomes
-            // unreachable.
+            // unreachable. A kill raises OnDelete on the game thread and suppresses this.
             OnEvent(Event.OnDelete);
         }
 
@@ -323,6 +323,7 @@ namespace _Core
                 // update.
                 GameBase.ptr.MapManager.CurrentMap.CreateEntityFallDownDead(this);
                 OnEvent(Event.OnDelete);
+                GC.SuppressFinalize(this);
                 State.deleteMe(true);
             }
         }
@@ -347,18 +348,14 @@ namespace _Core
             return IsAllyCivilian() || IsAllyTrooper() || isPlayer();
         }
 
-        /// <summary>
-        /// This and IsAllyCivilian test the same three flags, so each is true for troopers,
-        /// civilians and the player alike.
-        /// </summary>
         public bool IsAllyTrooper()
         {
-            return Flags.Get(EntityFlag.IsAllyTrooper) || Flags.Get(EntityFlag.IsAllyCivilian) || Flags.Get(EntityFlag.IsPlayer);
+            return Flags.Get(EntityFlag.IsAllyTrooper);
         }
 
         public bool IsAllyCivilian()
         {
-            return Flags.Get(EntityFlag.IsAllyTrooper) || Flags.Get(EntityFlag.IsAllyCivilian) || Flags.Get(EntityFlag.IsPlayer);
+            return Flags.Get(EntityFlag.IsAllyCivilian);
         }
 
         public bool IsEnemy()
@@ -759,9 +756,7 @@ namespace _Core
 
         public bool IntersectsWith(Entity target)
         {
-            // Overlap is tested against each radius on its own, not their sum, so only the larger
-            // radius counts.
-            return MathsHelper.WithinRange(Position, target.Position, BoundsRadius) || MathsHelper.WithinRange(Position, target.Position, target.BoundsRadius);
+            return MathsHelper.WithinRange(Position, target.Position, BoundsRadius + target.BoundsRadius);
         }
 
         public bool HasWeapon()
@@ -1000,8 +995,10 @@ namespace _Core
 
         public void Clear()
         {
-            // Clears components without resetting the typed shortcuts, which keep pointing at
-            // removed components.
+            foreach (var pair in components)
+            {
+                RemoveComponentLookup(pair.Value);
+            }
             components.Clear();
         }
 

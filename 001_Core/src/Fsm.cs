@@ -145,6 +145,10 @@ namespace _Core
 
                 }
             }
+            else
+            {
+                entity.SetFsmState(FsmEvent.EnemyIdle);
+            }
         }
     }
 }

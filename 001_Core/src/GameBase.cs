@@ -231,14 +231,13 @@ namespace _Core
                     // Built lazily because the graphics device is not ready when the constructor
                     // runs.
                     dummyTexture = new Texture2D(graphics.GraphicsDevice, 1, 1);
-                    dummyTexture.SetData(new Color[] { safeAreaColor });
+                    dummyTexture.SetData(new Color[] { Color.White });
                 }
 
                 
                 // Left border
                 Rectangle leftRect = Temp.Rectangle(0, 0, Resolution.SafeAreaXOffset, Resolution.Height);
-                // Each draw passes safeAreaColor again as tint on a texel already in that colour,
-                // so the alpha is applied twice (0.25 × 0.25).
+                // Each draw tints the white texel with safeAreaColor.
                 spriteBatch.Draw(dummyTexture, leftRect, safeAreaColor);
 
                 // Right border

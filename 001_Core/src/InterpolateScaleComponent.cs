@@ -58,16 +58,15 @@ namespace _Core
                 start_point = varTarget;
             }
 
-            // Milliseconds is only the 0-999 part of the TimeSpan, so a frame of a second or more
-            // adds less than its length.
-            timeMS += gameTime.ElapsedGameTime.Milliseconds;
+            timeMS += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // Progress as a fraction, e.g. 250 ms of a 1000 ms duration gives 0.25.
             float point = (float)timeMS / (float)durationMS;
             if (point >= 1.0f)
             {
-                // The frame that reaches the end does not write the final value; Stop and Die
-                // return before a play is counted.
+                // The frame that reaches the end writes the final value; Stop and Die return
+                // before a play is counted.
+                EntityOwner.Scale = target;
                 switch (onFinish)
                 {
                     case InterpolateComponentOnFinish.OnFinishStop:

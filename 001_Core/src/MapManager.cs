@@ -23,7 +23,9 @@ namespace _Core {
         }
 
         public virtual void UnloadContent() {
-            this.CurrentMap.UnloadContent();
+            foreach (System.Collections.Generic.KeyValuePair<string, Map> kvp in this.maps) {
+                kvp.Value.UnloadContent();
+            }
         }
 
         /// <summary>

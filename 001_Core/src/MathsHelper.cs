@@ -150,11 +150,10 @@ namespace _Core
         public static float TurnToFace(Vector2 position, Vector2 faceThis,
            float currentAngle, float turnSpeed)
         {
-            // A zero turn speed returns angle 0 rather than keeping currentAngle, so the caller's
-            // rotation snaps to 0.
+            // A zero turn speed keeps currentAngle.
             if (0.0f == turnSpeed)
             {
-                return 0.0f;
+                return currentAngle;
             }
             // Consider vector Δ from object to target
             var x = faceThis.X - position.X;

@@ -99,6 +99,7 @@ namespace _Core
         {
             ToLineList(Temp.ListLine);
             Vector2 resultPoint = line.from;
+            float closestDistance = float.MaxValue;
 
             foreach (Line item in Temp.ListLine)
             {
@@ -107,9 +108,10 @@ namespace _Core
                 if (!intersectionPoint.Equals(Vector2.Zero)) // calculate closest intersections
                 {
                     Vector2 distanceAtoSelection = (line.from - intersectionPoint);
-                    if (distanceAtoSelection.Length() < (line.from - resultPoint).Length())
+                    if (distanceAtoSelection.Length() < closestDistance)
                     {
                         resultPoint = intersectionPoint;
+                        closestDistance = distanceAtoSelection.Length();
                     }
                 }
             }

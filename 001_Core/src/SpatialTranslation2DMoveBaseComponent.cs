@@ -48,23 +48,19 @@ namespace _Core
 
         void GetNextWaypoint()
         {
-            // The path must not be empty, because path[0] throws on an empty list.
+            // The path must not be empty, because path[0] throws on an empty list. The leg stays on
+            // the path until it is reached.
             destination = path[0];
-            path.RemoveAt(0);
             direction = destination - EntityOwner.Position;
             destinationTile = GameBase.ptr.MapManager.CurrentMap.WorldToMap(destination);
             distanceTravelledMax = direction.Length();
             distanceTravelled = 0;
             // Normalise after the length is taken, because distanceTravelledMax needs the full
-            // distance. A zero-length leg leaves the direction as NaN.
-            direction.Normalize();
+            // distance. A zero-length leg keeps a zero direction.
+            if (Vector2.Zero != direction) { direction.Normalize(); }
         }
 
         public override void StopMoving() { path.Clear(); }
-        /// <summary>
-        /// The current leg is already taken off the path, so this turns false while the entity is
-        /// still heading for the last waypoint.
-        /// </summary>
         public override bool IsMoving() { return ( 0 != path.Count ); }
 
         public override void Update(GameTime gameTime)
@@ -87,6 +83,7 @@ namespace _Core
 
                     if (EntityOwner.Position == destination)
                     {
+                        path.RemoveAt(0);
                         if (0 == path.Count)
                         {
                             State.deleteMe(true);
@@ -135,7 +132,7 @@ namespace _Core
         }
 
         public override bool IsMoving() { return true; }
-        public override void StopMoving() { State.deleteMe(); }
+        public override void StopMoving() { State.deleteMe(true); }
 
         public override void Update(GameTime gameTime)
         {

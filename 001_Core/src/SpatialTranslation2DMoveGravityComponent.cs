@@ -34,12 +34,14 @@ namespace _Core
 
             if (EntityOwner.Position.X < bounds.Left || EntityOwner.Position.X > bounds.Right)
             {
-                EntityOwner.Position = Temp.Vector2(MathHelper.Clamp(EntityOwner.Position.X, bounds.Left, bounds.Right), speed.X * -1);
+                EntityOwner.Position = Temp.Vector2(MathHelper.Clamp(EntityOwner.Position.X, bounds.Left, bounds.Right), EntityOwner.Position.Y);
+                speed.X *= -1;
             }
 
             if (EntityOwner.Position.Y < bounds.Top || EntityOwner.Position.Y > bounds.Bottom)
             {
-                EntityOwner.Position = Temp.Vector2(MathHelper.Clamp(EntityOwner.Position.Y, bounds.Top, bounds.Bottom), speed.Y * -1);
+                EntityOwner.Position = Temp.Vector2(EntityOwner.Position.X, MathHelper.Clamp(EntityOwner.Position.Y, bounds.Top, bounds.Bottom));
+                speed.Y *= -1;
             }
 
             // Gravity is added once per update rather than scaled by elapsed time, so the fall
@@ -68,7 +70,7 @@ namespace _Core
 
         public override void StopMoving()
         {
-            State.deleteMe();
+            State.deleteMe(true);
         }
     }
 }

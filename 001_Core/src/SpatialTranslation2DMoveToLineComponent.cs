@@ -24,9 +24,8 @@ namespace _Core
             // already be placed before this component is created.
             direction = destination - EntityOwner.Position; 
             distanceTravelledMax = direction.Length();
-            // If the destination equals the start, the vector is zero and Normalize yields NaN
-            // components.
-            direction.Normalize();
+            // If the destination equals the start, the direction stays zero.
+            if (Vector2.Zero != direction) { direction.Normalize(); }
         }
 
         
@@ -73,17 +72,18 @@ namespace _Core
             direction = destination - EntityOwner.Position;
             distanceTravelledMax = direction.Length();
             distanceTravelled = 0;
-            direction.Normalize();
+            if (Vector2.Zero != direction) { direction.Normalize(); }
         }
 
         public override void SetDirection(Vector2 dir)
         {
             direction = dir;
             // The length of the given vector becomes the travel limit, so a unit vector stops the
-            // move after one unit.
+            // move after one unit, at the new destination.
+            destination = EntityOwner.Position + dir;
             distanceTravelledMax = direction.Length();
             distanceTravelled = 0;
-            direction.Normalize();
+            if (Vector2.Zero != direction) { direction.Normalize(); }
         }
 
         public override void SetSpeed(float _speed)

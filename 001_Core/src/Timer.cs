@@ -16,9 +16,7 @@ namespace _Core {
         /// 2000, time -16 -&gt; 2016. It fires on the first update, since time starts at 0.
         /// </summary>
         public bool Update(Microsoft.Xna.Framework.GameTime gameTime) {
-            // Only the milliseconds part of ElapsedGameTime is used, so frames of a second or
-            // longer lose whole seconds.
-            this.time -= gameTime.ElapsedGameTime.Milliseconds;
+            this.time -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
             if (this.time <= 0) {
                 this.time = System.Math.Abs(this.time) + this.delayInMs;
                 return true;

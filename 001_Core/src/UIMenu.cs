@@ -64,12 +64,10 @@ namespace _Core {
 			    }
 		    }
 	    }
-        /// <summary>
-        /// Only the highlight state is moved; the stored selection index is left unchanged.
-        /// </summary>
         public void SetSelectionIndex(int selectionIndex) {
 		    if ( selectionIndex >= 0 && selectionIndex < this.entityManager.Count ) {
 			    this.UnhighlightAll();
+			    this.selection = selectionIndex;
 		        this.entityManager[selectionIndex].UiState = UiState.Highlighted;
 		    }
         }
@@ -80,11 +78,10 @@ namespace _Core {
 
         /// <summary>
         /// Tries at most Count steps in direction dir, stopping at the first unhighlighted item.
-        /// Without wrapping it stops at the end of the list. Menus with a single item are never
-        /// moved.
+        /// Without wrapping it stops at the end of the list, keeping the old selection.
         /// </summary>
         private void OnChangeSelection(int dir) {
-            if (this.entityManager.Count > 1) {
+            if (this.entityManager.Count > 0) {
                 int selectionOld = this.selection;
                 for (int i = 0; i < this.entityManager.Count; ++i) {
                     this.selection += dir;
@@ -94,7 +91,7 @@ namespace _Core {
                             this.selection = this.entityManager.Count - 1;
                         }
                         else {
-                            this.selection = 0;
+                            this.selection = selectionOld;
                             break;
                         }
                     }
@@ -103,7 +100,7 @@ namespace _Core {
                             this.selection = 0;
                         }
                         else {
-                            this.selection = this.entityManager.Count - 1;
+                            this.selection = selectionOld;
                             break;
                         }
                     }

@@ -35,7 +35,7 @@ namespace _Core
         {
             // Counts down by frame time and may go negative; CanFire only checks for <= 0, so
             // leftover time is not carried into the next shot.
-            if (timeUntilCanFireInMs > 0) { timeUntilCanFireInMs -= gameTime.ElapsedGameTime.Milliseconds; }
+            if (timeUntilCanFireInMs > 0) { timeUntilCanFireInMs -= (int)gameTime.ElapsedGameTime.TotalMilliseconds; }
 
             if (isReloading)
             {
@@ -48,20 +48,15 @@ namespace _Core
                     int clipAmmoRequired = clipCapacity - ammoInClip;
 
                     // Takes at most the missing rounds from the reserve. Example: capacity 10, 3
-                    // in clip, 50 in reserve gives a required amount of 7 and a clip of 7, then
+                    // in clip, 50 in reserve gives a required amount of 7 and a clip of 10, then
                     // the reserve drops to 43.
-                    if (ammo[currentWeaponIndex] >= clipAmmoRequired)
+                    if (ammo[currentWeaponIndex] < clipAmmoRequired)
                     {
-                        ammoInClip = clipAmmoRequired;
-                    }
-                    else
-                    {
-                        ammoInClip = ammo[currentWeaponIndex];
+                        clipAmmoRequired = ammo[currentWeaponIndex];
                     }            
 
-                    // ammoInClip now holds the amount just taken, so this subtracts exactly what
-                    // moved into the clip.
-                    ammo[currentWeaponIndex] -= ammoInClip;
+                    ammoInClip += clipAmmoRequired;
+                    ammo[currentWeaponIndex] -= clipAmmoRequired;
                 }
             }
             else if( RequiresReloading() && CanReload())
@@ -156,8 +151,7 @@ namespace _Core
 
         public void FireWeapon(List<Entity> targets)
         {
-            // Each shot takes a round from both the reserve total and the clip.
-            ammo[currentWeaponIndex]--;
+            // Each shot takes a round from the clip; the reserve pays for it at the next reload.
             ammoInClip--;
 
             // create fire effect
@@ -234,6 +228,7 @@ namespace _Core
 
                     // run ondelete on entity, e.g. incrementing kill count, etc
                     nearestIntEntity.OnEvent(Event.OnDelete);
+                    System.GC.SuppressFinalize(nearestIntEntity);
 
                     nearestIntEntity.State.deleteMe(true);
                     EntityOwner.PlaySound3d(nearestIntEntity.VariantsDB.GetString(VariantCommonNames.audioDeathScream), false);

@@ -94,7 +94,7 @@ namespace _Game
             {
                 // Elapsed milliseconds build up each frame. The button is created once, on the
                 // first frame after more than 1000 ms have passed.
-                timeUntilClickThrough += gameTime.ElapsedGameTime.Milliseconds;
+                timeUntilClickThrough += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                 if (timeUntilClickThrough > canClickThroughTime)
                 {
                     createdClickThroughIcon = true;
