@@ -5,7 +5,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// The keyed stores of 001_Core and the text wrapping the screens use; none needs the game.
+    /// The keyed stores of _Core and the text wrapping the screens use; none needs the game.
     /// </summary>
     public class CoreContainerTests
     {
