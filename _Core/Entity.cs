@@ -208,7 +208,7 @@ namespace _Core
                         // add new position
                         if (isAlive())
                         {
-                            GameBase.ptr.MapManager.CurrentMap.SetMapElement(MapLayer.Obstacle, 2, value);
+                            GameBase.ptr.MapManager.CurrentMap.SetMapElement(MapLayer.Obstacle, (int)ObstacleType.PathfindingMoving, value);
                         }
                     }
                 }
@@ -222,18 +222,18 @@ namespace _Core
         /// </summary>
         public int ObstacleMask()
         {
-            int mask = 0; // EMPTY_SPACE_IDX
+            int mask = (int)ObstacleType.None;
             if (Flags.Get(EntityFlag.IsFixedObstacle))
             {
-                mask |= 1; // FIXED_OBSTACLE_IDX
+                mask |= (int)ObstacleType.PathfindingFixed;
             }
             if (Flags.Get(EntityFlag.IsMovingObstacle))
             {
-                mask |= 2; // MAN_IDX
+                mask |= (int)ObstacleType.PathfindingMoving;
             }
             if (Flags.Get(EntityFlag.IsSightObstacle))
             {
-                mask |= 4; // SIGHT_OBSTACLE_IDX
+                mask |= (int)ObstacleType.Sight;
             }
             return mask;
         }
@@ -281,8 +281,7 @@ namespace _Core
 
         float radius()
         {
-            float r = BoundsRadius * Scale;
-            return r;
+            return BoundsRadius * Scale;
         }
 
         public Rectangle bounds()
@@ -432,13 +431,9 @@ namespace _Core
                 Flags.Set(EntityFlag.IsBlocked, false);
                 if (!newPositionTile.Equals(PositionTile))
                 {
-                    int emptySpaceAndFlagIdx = 1;
-                    int manEnemyAndFlagIdx = 2; // MAN_IDX
-
-
                     // Fixed obstacles block everyone; tiles occupied by other moving obstacles
                     // block everyone except the player.
-                    if (GameBase.ptr.MapManager.CurrentMap.IsObstacle(newPositionTile, emptySpaceAndFlagIdx) || (!isPlayer() && GameBase.ptr.MapManager.CurrentMap.IsObstacle(newPositionTile, manEnemyAndFlagIdx)))
+                    if (GameBase.ptr.MapManager.CurrentMap.IsObstacle(newPositionTile, (int)ObstacleType.PathfindingFixed) || (!isPlayer() && GameBase.ptr.MapManager.CurrentMap.IsObstacle(newPositionTile, (int)ObstacleType.PathfindingMoving)))
                     {
                         Flags.Set(EntityFlag.IsBlocked, true);
                     }
@@ -536,10 +531,10 @@ namespace _Core
 
                     // Pathfinding avoids fixed obstacles and, after a block, also tiles held by
                     // moving obstacles.
-                    int pathfindingFlag = 1;
+                    int pathfindingFlag = (int)ObstacleType.PathfindingFixed;
                     if (Flags.Get(EntityFlag.IsBlocked))
                     {
-                        pathfindingFlag |= 2;
+                        pathfindingFlag |= (int)ObstacleType.PathfindingMoving;
                     }
 
                     // With a clear straight line, a direct move avoids running the pathfinder.
@@ -952,7 +947,6 @@ namespace _Core
             Flags.Set(EntityFlag.IsFixedObstacle, VariantsDB.ContainsKey(VariantCommonNames.IsFixedObstacle) ? VariantsDB.GetBool(VariantCommonNames.IsFixedObstacle) : false);
             Flags.Set(EntityFlag.IsSightObstacle, VariantsDB.ContainsKey(VariantCommonNames.IsSightObstacle) ? VariantsDB.GetBool(VariantCommonNames.IsSightObstacle) : false);
             Flags.Set(EntityFlag.IsMovingObstacle, VariantsDB.ContainsKey(VariantCommonNames.IsMovingObstacle) ? VariantsDB.GetBool(VariantCommonNames.IsMovingObstacle) : false);
-            Flags.Set(EntityFlag.IsMovingObstacle, VariantsDB.ContainsKey(VariantCommonNames.IsMovingObstacle) ? VariantsDB.GetBool(VariantCommonNames.IsMovingObstacle) : false);
         }
 
         public void Add(string str, Component component)
@@ -1031,16 +1025,16 @@ namespace _Core
             }
 
             // remove all components flagged for deletion - could already be removed during the loop
-            foreach (var pair in componentsToUpdate)
+            foreach (var key in componentsToUpdate)
             {
                 // A component may already be gone because an earlier removal or an update replaced
                 // it under the same key.
-                if (ContainsKey(pair))
+                if (ContainsKey(key))
                 {
-                    Component component = Get(pair);
+                    Component component = Get(key);
                     if (component.State.deleteMe() == true)
                     {
-                        Remove(pair);
+                        Remove(key);
                     }
                 }
             }

@@ -30,10 +30,9 @@ namespace _Core
 
         #region data members
         /// <summary>
-        /// Fixed at 11 bits, so every EntityFlag value must stay below 11 or Get and Set will
-        /// throw.
+        /// One bit for each EntityFlag value below Max; Get and Set throw for any other value.
         /// </summary>
-        BitArray state = new BitArray(11, false);
+        BitArray state = new BitArray((int)EntityFlag.Max, false);
         #endregion
     }
 }

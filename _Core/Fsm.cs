@@ -125,10 +125,10 @@ namespace _Core
 
                     // because we are AI, we don't care how far away the shot if from really, because we can see the target we'll shoot, if the target is in range.
                     // but we shouldn't shoot if there is a wall in the way.
-                    int depth = 3;
+                    int obstacleMask = 3;
                     // Fires only when both the tile obstacle count and the line check pass;
                     // otherwise it returns to idle instead of waiting.
-                    if (0 != GameBase.ptr.MapManager.CurrentMap.LineOfSightNumPathfindingObstacleTiles(entity.PositionTile, target.PositionTile, true, depth)
+                    if (0 != GameBase.ptr.MapManager.CurrentMap.LineOfSightNumPathfindingObstacleTiles(entity.PositionTile, target.PositionTile, true, obstacleMask)
                         || !GameBase.ptr.MapManager.CurrentMap.ClearLineOfSight(entity.Position, target.Position))
                     {
                         entity.SetFsmState(FsmEvent.EnemyIdle);

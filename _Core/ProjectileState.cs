@@ -12,10 +12,8 @@ namespace _Core {
         }
 
         public virtual void Update(Entity entity, Microsoft.Xna.Framework.GameTime gameTime) {
-            // A radius of 1 widens the obstacle test around the projectile's tile.
-            int radius = 1;
             // Leaving the map or touching an obstacle deletes the projectile before any hit test.
-            if (!GameBase.ptr.MapManager.CurrentMap.InMap(entity.PositionTile) || GameBase.ptr.MapManager.CurrentMap.IsObstacle(entity.PositionTile, radius)) {
+            if (!GameBase.ptr.MapManager.CurrentMap.InMap(entity.PositionTile) || GameBase.ptr.MapManager.CurrentMap.IsObstacle(entity.PositionTile, (int)ObstacleType.PathfindingFixed)) {
                 entity.State.deleteMe(true);
                 return;
             }
