@@ -87,10 +87,10 @@ namespace _Game
 
                 GameBase.ptr.Storage.Write(storage, GameBase.ptr.storageContainerName());
 
-                Entity credits = EntityFactory.CreateText("Credits", FontType.McaMedium, Temp.Vector2(Resolution.WidthHalf, Resolution.SafeAreaYOffset + 50),
+                Entity savedText = EntityFactory.CreateText("Credits", FontType.McaMedium, Temp.Vector2(Resolution.WidthHalf, Resolution.SafeAreaYOffset + 50),
                       "Game saved", Color.White, StringJustified.Centre);
 
-                entityManager.Add(credits);
+                entityManager.Add(savedText);
             }
         }
 

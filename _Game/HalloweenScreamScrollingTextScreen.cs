@@ -11,7 +11,7 @@ namespace _Game
     internal class HalloweenScreamScrollingTextScreen : GameScreen
     {
         private int canClickThroughTime = 1000;
-        private int timeUntilClickThrough;
+        private int elapsedTime;
         private bool createdClickThroughIcon;
         private SpriteSheet spriteSheet;
 
@@ -46,17 +46,16 @@ namespace _Game
                 entityManager.Add(e);
             }
 
-            string wrap = text;
             // The text is wrapped at 70 characters before it is positioned.
-            wrap = StringHelper.Wrap(wrap, 70);
+            string wrap = StringHelper.Wrap(text, 70);
 
             Vector2 pos = new Vector2(200, 500);
-            Entity s1 = EntityFactory.CreateText("Intro", font, pos, wrap, color);
+            Entity introText = EntityFactory.CreateText("Intro", font, pos, wrap, color);
             // The text fades in over 9 seconds while rising from y=500 to 100 below the safe area,
             // so the button becomes available well before the fade ends.
-            s1.FadeIn(9000);
-			s1.MoveToTrivial(20, Temp.Vector2(pos.X, Resolution.SafeAreaYOffset + 100));
-            entityManager.Add(s1);
+            introText.FadeIn(9000);
+			introText.MoveToTrivial(20, Temp.Vector2(pos.X, Resolution.SafeAreaYOffset + 100));
+            entityManager.Add(introText);
 
             string sound = string.Empty;
             if (backgroundName == "textures/backgrounds/graveyard")
@@ -94,8 +93,8 @@ namespace _Game
             {
                 // Elapsed milliseconds build up each frame. The button is created once, on the
                 // first frame after more than 1000 ms have passed.
-                timeUntilClickThrough += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
-                if (timeUntilClickThrough > canClickThroughTime)
+                elapsedTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
+                if (elapsedTime > canClickThroughTime)
                 {
                     createdClickThroughIcon = true;
                     Entity e = EntityFactory.CreateUIButton("start", spriteSheet, UIHelper.ButtonToTextureName(Microsoft.Xna.Framework.Input.Buttons.A),
