@@ -151,13 +151,13 @@ namespace _Core
             // Pass 2: draw from renderTarget1 into renderTarget2, using a
             // shader to apply a horizontal gaussian blur filter.
 
-            SetBlurEffectParameters(1.0f / (float)renderTarget1.Width, 0);
+            SetBlurEffectParameters(1.0f / renderTarget1.Width, 0);
             DrawFullscreenQuad(spriteBatch, renderTarget1, renderTarget2, gaussianBlurEffect, IntermediateBuffer.BlurredHorizontally);
             
             // Pass 3: draw from renderTarget2 back into renderTarget1, using a
             // shader to apply a vertical gaussian blur filter.
 
-            SetBlurEffectParameters(0, 1.0f / (float)renderTarget1.Height);
+            SetBlurEffectParameters(0, 1.0f / renderTarget1.Height);
             DrawFullscreenQuad(spriteBatch, renderTarget2, renderTarget1, gaussianBlurEffect, IntermediateBuffer.BlurredBothWays);
 
             // Pass 4: draw both renderTarget1 and the original scene image back

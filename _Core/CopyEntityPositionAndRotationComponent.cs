@@ -25,10 +25,9 @@ namespace _Core
 
         public void Update(GameTime gameTime)
         {
-            Vector2 newOffset = Temp.Vector2();
             // The offset is rotated about the origin, so the owner orbits the target as it turns;
             // the owner's own rotation is never changed.
-            newOffset = MathsHelper.Rotated(offset, Vector2.Zero, entityToCopy.Rotation);
+            Vector2 newOffset = MathsHelper.Rotated(offset, Vector2.Zero, entityToCopy.Rotation);
             EntityOwner.Position = entityToCopy.Position + newOffset;
         }
     }

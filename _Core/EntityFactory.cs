@@ -9,9 +9,7 @@ namespace _Core
     {
         public static Entity Create(string key)
         {
-            Entity entity = new Entity(key);
-
-            return entity;
+            return new Entity(key);
         }
 
         private static Entity CreateSprite(string key, Vector2 position)

@@ -61,7 +61,7 @@ namespace _Core
             timeMS += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // Progress as a fraction, e.g. 250 ms of a 1000 ms duration gives 0.25.
-            float point = (float)timeMS / (float)durationMS;
+            float point = (float)timeMS / durationMS;
             if (point >= 1.0f)
             {
                 // The frame that reaches the end writes the final value; Stop and Die return

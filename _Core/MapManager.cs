@@ -59,8 +59,8 @@ namespace _Core {
         public void SetScale(float f) {
             // The minimum scale makes the whole map cover the screen on at least one axis. For
             // example, 1280 / (40 * 32) = 1.0.
-            float minWidth = Resolution.Width / ((float)CurrentMap.NumTilesX * (float)Map.MapTileSize);
-            float minHeight = Resolution.Height / ((float)CurrentMap.NumTilesY * (float)Map.MapTileSize);
+            float minWidth = Resolution.Width / ((float)CurrentMap.NumTilesX * Map.MapTileSize);
+            float minHeight = Resolution.Height / ((float)CurrentMap.NumTilesY * Map.MapTileSize);
             this.minScale = System.Math.Min(minWidth, minHeight);
             this.Scale.Set(Microsoft.Xna.Framework.MathHelper.Clamp(f, this.minScale, maxScale));
             // Three extra tiles cover partial tiles at the screen edges.
@@ -263,8 +263,7 @@ namespace _Core {
             return key;
         }
         public void Validate() {
-            SpriteSheetDB ss = (GameBase.ptr.Database.Get(SpriteSheetDB.key) as SpriteSheetDB);
-            SpriteSheet defaultSpriteSheet = ss.Get("default");
+            SpriteSheet defaultSpriteSheet = (GameBase.ptr.Database.Get(SpriteSheetDB.key) as SpriteSheetDB).Get("default");
             foreach (System.Collections.Generic.KeyValuePair<string, AnimRecordList> animRecordListAndName in this) {
                 foreach (AnimRecord animRecord in animRecordListAndName.Value) {
                     foreach (AnimFrame animFrame in animRecord.AnimFrames) {

@@ -143,7 +143,7 @@ namespace _Core
 
         public static Vector2 GetBottomCenter(Rectangle rect)
         {
-            return Temp.Vector2(rect.X + rect.Width / 2.0f, (float)rect.Bottom);
+            return Temp.Vector2(rect.X + rect.Width / 2.0f, rect.Bottom);
         }
 
 
@@ -217,8 +217,7 @@ namespace _Core
         {
             v1.Normalize();
             v2.Normalize();
-            double a = (float)Math.Acos(Vector2.Dot(v1, v2));
-            return (float) a;
+            return (float)Math.Acos(Vector2.Dot(v1, v2));
         }
 
 

@@ -169,7 +169,7 @@ namespace _Core
 
         public float getVirtualAspectRatio()
         {
-            return (float)Width / (float)Height;
+            return (float)Width / Height;
         }
 
         public void ResetViewport()

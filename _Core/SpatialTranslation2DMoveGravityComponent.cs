@@ -65,7 +65,7 @@ namespace _Core
         {
             // The speed is truncated to an int before the threshold test, so a length of 5.9
             // counts as 5 and is not moving.
-            return (((int)speed.Length() > MIN_VELOCITY) || ((int)EntityOwner.Position.Y != bounds.Bottom)) ? true : false;
+            return ((int)speed.Length() > MIN_VELOCITY) || ((int)EntityOwner.Position.Y != bounds.Bottom);
         }
 
         public override void StopMoving()

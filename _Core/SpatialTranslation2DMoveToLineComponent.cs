@@ -94,7 +94,7 @@ namespace _Core
         public override bool IsMoving()
         {
             // A speed of exactly zero means stopped; negative speeds still count as moving.
-            return (0.0f == speed) ? false : true;
+            return (0.0f != speed);
         }
 
         public override void StopMoving()

@@ -35,15 +35,13 @@ namespace _Core
         /// </summary>
         public Rectangle SourceRectangle(string spriteName)
         {
-            Int32 index = GetIndex(spriteName);
-            return spriteRectangles[index];
+            return spriteRectangles[GetIndex(spriteName)];
         }
 
         public Int32 GetIndex(string spriteName)
         {
             Int32 result;
-            bool wasSuccessful = spriteNames.TryGetValue(spriteName, out result);
-            if (!wasSuccessful)
+            if (!spriteNames.TryGetValue(spriteName, out result))
             {
                 return -1;
             }

@@ -16,16 +16,14 @@ namespace _Core
     {
         // Draws only when the owner's screen bounds are on screen, so off-screen entities cost no
         // draw call.
-        var screenBounds = EntityOwner.screenBounds();
-        if (MathsHelper.IsOnScreen(screenBounds))
+        if (MathsHelper.IsOnScreen(EntityOwner.screenBounds()))
         {
             spriteBatch.Draw(texture, position, sourceRectangle, color, rotation, origin, scale, effects, layerDepth);
         }
     }
     protected void Draw(SpriteBatch spriteBatch, Texture2D texture, Rectangle destinationRectangle, Rectangle sourceRectangle, Color color, float rotation, Vector2 origin, SpriteEffects effects, float layerDepth)
     {
-        var screenBounds = EntityOwner.screenBounds();
-        if (MathsHelper.IsOnScreen(screenBounds))
+        if (MathsHelper.IsOnScreen(EntityOwner.screenBounds()))
         {
             spriteBatch.Draw(texture, destinationRectangle, sourceRectangle, color, rotation, origin, effects, layerDepth);
         }

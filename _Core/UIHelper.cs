@@ -6,8 +6,7 @@ namespace _Core {
         /// image, and an unlisted button gives an empty name.
         /// </summary>
         public static string ButtonToTextureName(Microsoft.Xna.Framework.Input.Buttons button) {
-            Microsoft.Xna.Framework.Input.Buttons i = button;
-            switch (i) {
+            switch (button) {
                 case Microsoft.Xna.Framework.Input.Buttons.A:
                     return "xboxControllerButtonA";
                 case Microsoft.Xna.Framework.Input.Buttons.B:
@@ -48,8 +47,7 @@ namespace _Core {
         /// other state falls back to white.
         /// </summary>
         public static Microsoft.Xna.Framework.Color UiStateToColor(UiState state) {
-            UiState i = state;
-            switch (i) {
+            switch (state) {
                 case UiState.Selected: return Microsoft.Xna.Framework.Color.White;
                 case UiState.Highlighted: return Microsoft.Xna.Framework.Color.White;
                 case UiState.Disabled: return Microsoft.Xna.Framework.Color.DarkRed;

@@ -173,8 +173,7 @@ namespace _Core
             }
 
             // holds the nearest intersection with the map's bounds (should only ever be one)
-            Rectangle nearestIntRect = Rectangle.Empty;
-            nearestIntRect = MathsHelper.GetNearestIntersectingRectangle(start, end, GameBase.ptr.MapManager.CurrentMap.GetBounds());
+            Rectangle nearestIntRect = MathsHelper.GetNearestIntersectingRectangle(start, end, GameBase.ptr.MapManager.CurrentMap.GetBounds());
 
             bool hitEntity = false;
             bool hitWall = false;
@@ -183,8 +182,7 @@ namespace _Core
             // is measured to the centre of the intersected rectangle, not to the actual hit point.
             if (nearestIntRect != Rectangle.Empty && nearestIntEntity != null)
             {
-                Vector2 distanceToEnt = (start - nearestIntEntity.Position);
-                var distToEnt = distanceToEnt.Length();
+                var distToEnt = (start - nearestIntEntity.Position).Length();
 
                 Vector2 centre = new Vector2(MathsHelper.Center(nearestIntRect).X, MathsHelper.Center(nearestIntRect).Y);
                 var distToInt = (start - centre).Length();
